@@ -1,0 +1,88 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SoubiShopContent : MonoBehaviour
+{
+    public Image soubiImage;
+    public Text soubiName;
+    public Image zokuseiImage;
+
+    public Text hpText;
+    public Text atkText;
+    public Text defText;
+    public Text spText;
+    public Text luckText;
+
+    public Button buyButton;
+    public Text valueText;
+
+    private SoubiStatus selfStatus;
+    private int listIndex;
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+    public void SetContent(SoubiStatus st, int index)
+    {
+        selfStatus = st;
+        listIndex = index;
+        soubiImage.sprite = st.soubiImage;
+        soubiName.text = st.soubiName;
+
+        zokuseiImage.sprite = CommonCanvas.s_commonCanvas.zokuseiImageList[st.zokuseiNum];
+
+        valueText.text = st.value + string.Empty;
+
+        hpText.text = st.hp + string.Empty;
+        atkText.text = st.atk + string.Empty;
+        defText.text = st.def + string.Empty;
+        spText.text = st.speed + string.Empty;
+        luckText.text = st.luck + string.Empty;
+
+        CheckButton();
+    }
+
+    public void BuySoubi()
+    {
+        SoundManager.Instance.PlaySE(2);
+        Debug.Log("装備の購入");
+        // Uses the same index scheme as upgrades: under 100 is a weapon, and 100–199 is armour
+        // minus 100.
+        if(listIndex < 100)
+        {
+            SavableSingleton<SaveData>.Instance.bukiSaveDataList[listIndex].getBoolInt = 1;
+            // Gold is subtracted without a floor, and value is the purchase price, separate from
+            // the upgrade cost.
+            SavableSingleton<SaveData>.Instance.moneyData.gold -= Soubi.s_soubi.bukiList[listIndex].value;
+        }else if (listIndex >= 100 && listIndex < 200)
+        {
+            SavableSingleton<SaveData>.Instance.bouguSaveDataList[listIndex-100].getBoolInt = 1;
+            SavableSingleton<SaveData>.Instance.moneyData.gold -= Soubi.s_soubi.bouguList[listIndex - 100].value;
+        }
+        valueText.text = "済み";
+        buyButton.interactable = false;
+
+        // Every row rechecks affordability after gold drops.
+        foreach (Transform t in CommonCanvas.s_commonCanvas.soubiShopPanel.contentBG.transform)
+        {
+            t.GetComponent<SoubiShopContent>().CheckButton();
+        }
+
+        Header.s_header.SetMoneyText();
+        SavableSingleton<SaveData>.Instance.Save();
+    }
+
+    public void CheckButton()
+    {
+        if (selfStatus.value > SavableSingleton<SaveData>.Instance.moneyData.gold)
+        {
+            buyButton.interactable = false;
+        }
+    }
+}
