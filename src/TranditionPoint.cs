@@ -23,6 +23,7 @@ public class TranditionPoint : MonoBehaviour {
 	}
 
 	void Trandition() {
+		GameMaster.s_floorInt = pointNumber;
 		UnitySceneManager.LoadScene("Home");
 		SoundManager.Instance.PlaySE(11);
 	}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ItemSaveData
+{
+	public int haveAmount;
+}

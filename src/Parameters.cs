@@ -1,0 +1,11 @@
+/// <summary>
+/// HeroSaveData.pointList の添字。
+/// </summary>
+public enum Parameters
+{
+	HP,
+	ATTACK,
+	DEFANCE,
+	SPEED,
+	LUCK
+}
