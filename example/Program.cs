@@ -70,8 +70,11 @@ public static class Program
 			return;
 		}
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
-		var found = ((Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
-			.Where(o => o.GetType() == type).ToArray();
+		// A button may be wired to a method of a hidden panel (its Init opens it): hidden objects count when none is shown.
+		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
+		var all = Engine.Roots().SelectMany(r => Tree(r.transform)).Select(t => get.Invoke(t.gameObject, null) as Component)
+			.Where(c => c != null && c.GetType() == type).ToArray();
+		var found = all.Any(c => c.gameObject.activeInHierarchy) ? all.Where(c => c.gameObject.activeInHierarchy).ToArray() : all;
 		if (index >= found.Length) {
 			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
 			return;
@@ -91,6 +94,12 @@ public static class Program
 				: Convert.ChangeType(a[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
 		}
 		m.Invoke(found[index], values);
+	}
+
+	static System.Collections.Generic.IEnumerable<Transform> Tree(Transform t)
+	{
+		yield return t;
+		foreach (Transform c in t) foreach (Transform d in Tree(c)) yield return d;
 	}
 
 	/// <summary>The scene, the objects with colliders, the texts on screen and the last sound.</summary>
