@@ -1,6 +1,7 @@
 // The host: the part the engine plays for the game. It builds the scenes (Scenes.cs) and turns typed commands into
 // frames, taps and button presses. It holds no game rule.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -72,6 +73,11 @@ public static class Program
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
 		var found = ((Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
 			.Where(o => o.GetType() == type).ToArray();
+		// A button may be wired to a closed panel (e.g. DougaPanel.Init): with none active, the inactive ones.
+		if (found.Length == 0) {
+			MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
+			found = Engine.Roots().SelectMany(Tree).Select(g => get.Invoke(g, null) as Object).Where(o => o != null && o.GetType() == type).ToArray();
+		}
 		if (index >= found.Length) {
 			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
 			return;
@@ -92,6 +98,8 @@ public static class Program
 		}
 		m.Invoke(found[index], values);
 	}
+
+	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
 
 	/// <summary>The scene, the objects with colliders, the texts on screen and the last sound.</summary>
 	public static void Show()

@@ -193,14 +193,14 @@ public static class Scenes
 				p.shopContentPrefab = Row<SoubiShopContent>("SoubiShopContent");
 				p.kyokaContentPrefab = Row<SoubiKyokaContent>("SoubiKyokaContent");
 			});
-			cc.dougaPanel = Add<DougaPanel>(Obj("DougaPanel", c, active: false));
+			cc.dougaPanel = Add<DougaPanel>(Obj("DougaPanel", c, active: false), p => Add<Text>(Obj("msgText", p.transform)).text = "動画を見て<color=red>赤の秘石</color>を1個もらいますか？");
 			var kaidan = Obj("KaidanPanel", c, active: false);
 			cc.kaidanPanel = Add<KaidanPanel>(kaidan, k => k.contentList = Many<KaidanContent>(kaidan, "Map", 3, (row, i) => {
 				Add<Text>(Obj("mapName", row.transform)).text = STAGE_NAMES[i];
 				row.newImageObject = Obj("newImageObject", row.transform);
 				Add<Text>(row.newImageObject).text = "NEW";
 			}));
-			cc.reviewPanel = Add<ReviewPanel>(Obj("ReviewPanel", c, active: false));
+			cc.reviewPanel = Add<ReviewPanel>(Obj("ReviewPanel", c, active: false), p => Add<Text>(Obj("msgText", p.transform)).text = "楽しんでいただけたら、レビューで応援してください！");
 			var friendPanel = Obj("FriendPanel", c, active: false);
 			cc.friendPanel = Add<FriendPanel>(friendPanel, p => p.contentList = Many<FriendContent>(friendPanel, "Friend", 2, (f, i) => {
 				f.rareText = Add<Text>(Obj("rareText", f.transform));
