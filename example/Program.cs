@@ -1,6 +1,7 @@
 // The host: the part the engine plays for the game. It builds the scenes (Scenes.cs) and turns typed commands into
 // frames, taps and button presses. It holds no game rule.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -70,11 +71,13 @@ public static class Program
 			return;
 		}
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
-		// A button may be wired to a method of a hidden panel (its Init opens it): hidden objects count when none is shown.
-		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
-		var all = Engine.Roots().SelectMany(r => Tree(r.transform)).Select(t => get.Invoke(t.gameObject, null) as Component)
-			.Where(c => c != null && c.GetType() == type).ToArray();
-		var found = all.Any(c => c.gameObject.activeInHierarchy) ? all.Where(c => c.gameObject.activeInHierarchy).ToArray() : all;
+		var found = ((Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
+			.Where(o => o.GetType() == type).ToArray();
+		// A button may be wired to a closed panel (e.g. DougaPanel.Init): with none active, the inactive ones.
+		if (found.Length == 0) {
+			MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
+			found = Engine.Roots().SelectMany(Tree).Select(g => get.Invoke(g, null) as Object).Where(o => o != null && o.GetType() == type).ToArray();
+		}
 		if (index >= found.Length) {
 			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
 			return;
@@ -96,11 +99,7 @@ public static class Program
 		m.Invoke(found[index], values);
 	}
 
-	static System.Collections.Generic.IEnumerable<Transform> Tree(Transform t)
-	{
-		yield return t;
-		foreach (Transform c in t) foreach (Transform d in Tree(c)) yield return d;
-	}
+	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
 
 	/// <summary>The scene, the objects with colliders, the texts on screen and the last sound.</summary>
 	public static void Show()
