@@ -96,7 +96,21 @@ public static class Program
 				? string.Join(" ", a.Skip(i))
 				: Convert.ChangeType(a[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
 		}
+		if (!Enabled(found[index], m, values)) {
+			Console.WriteLine("the button for " + p[0] + "." + m.Name + " is disabled");
+			return;
+		}
 		m.Invoke(found[index], values);
+	}
+
+	/// <summary>A button that is hidden or not interactable can't be pressed (Scenes.Wired names each method's button).</summary>
+	static bool Enabled(Object target, MethodInfo m, object[] values)
+	{
+		if (!Scenes.Wired.TryGetValue(m.DeclaringType.Name + "." + m.Name, out string field)) return true;
+		object b = field == "" ? target : target.GetType().GetField(field).GetValue(target);
+		if (b is Array list) b = list.GetValue((int)values[0]);
+		Button button = b is GameObject g ? g.GetComponent<Button>() : ((Component)b).GetComponent<Button>();
+		return button.interactable && button.gameObject.activeInHierarchy;
 	}
 
 	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));

@@ -2,6 +2,7 @@
 // Game1..Game3). Each game scene holds its copy of the persistent objects, as the scenes of such a game do; the
 // scripts' own Awake keeps the first and destroys the copies. Content is the least that lets every job run.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,6 +11,18 @@ public static class Scenes
 {
 	public const int ENEMY_LAYER = 8;
 	static readonly string[] STAGE_NAMES = { "北の森", "闇の洞窟", "魔王の塔" };
+
+	/// <summary>The scenes' button wiring: each method's button (a field of its script, "" for the script's own object).</summary>
+	public static readonly Dictionary<string, string> Wired = new Dictionary<string, string> {
+		["FriendTextBox.PressYesButton"] = "yesButton", ["FriendTextBox.PressNoButton"] = "noButton",
+		["FriendContent.PressKyokaButton"] = "kyokaButton", ["FriendContent.PressSammonButton"] = "callButton",
+		["FuriwakePanel.PressDecideButton"] = "decideButton", ["FuriwakePanel.PressResetButton"] = "FuriwakeResetButton",
+		["FuriwakePanel.PressPlusButton"] = "plusButtonList", ["FuriwakePanel.PushDown"] = "plusButtonList",
+		["FuriwakePanel.PressMainasuButton"] = "mainasuButtonList", ["FuriwakePanel.PushDownMainasu"] = "mainasuButtonList",
+		["FuriwakePanel.PressHalfButton"] = "halfButtonList", ["SoubiShopContent.BuySoubi"] = "buyButton",
+		["SoubiKyokaContent.KyokaSoubi"] = "buyButton", ["ItemContent.PressUse"] = "itemButton",
+		["SoubiContentButton.PressSelf"] = "", ["HeroDeathPanel.Continue"] = "yesButton",
+	};
 
 	public static void Register()
 	{
@@ -217,7 +230,11 @@ public static class Scenes
 			cc.friendTextBox = Add<FriendTextBox>(Obj("FriendTextBox", c, active: false));
 			cc.tenseiPanel = Add<TenseiPanel>(Obj("TenseiPanel", c, active: false));
 			cc.rankinguPanel = Add<RankingPanel>(Obj("RankingPanel", c, active: false), p => p.contentPrefab = Row<RankingContent>("RankingContent"));
-			cc.heroDeathPanel = Add<HeroDeathPanel>(Obj("HeroDeathPanel", c, active: false));
+			var death = Obj("HeroDeathPanel", c, active: false);
+			cc.heroDeathPanel = Add<HeroDeathPanel>(death, d => {
+				d.buttonParent = Obj("buttonParent", death.transform);
+				d.yesButton = Add<Button>(Obj("yesButton", d.buttonParent.transform));
+			});
 		});
 	}
 
