@@ -1,6 +1,7 @@
 // The host: the part the engine plays for the game. It builds the scenes (Scenes.cs) and turns typed commands into
 // frames, taps and button presses. It holds no game rule.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -72,6 +73,9 @@ public static class Program
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
 		var found = ((Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
 			.Where(o => o.GetType() == type).ToArray();
+		// A button may be wired to a closed panel's method (StatusPanel's to FuriwakePanel.Init): with none active, an inactive one serves.
+		if (found.Length == 0) found = Engine.Roots().SelectMany(g => Tree(g.transform)).Select(t => (Object)typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(t.gameObject, null))
+			.Where(o => o != null && o.GetType() == type).ToArray();
 		if (index >= found.Length) {
 			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
 			return;
@@ -92,6 +96,8 @@ public static class Program
 		}
 		m.Invoke(found[index], values);
 	}
+
+	static IEnumerable<Transform> Tree(Transform t) => new[] { t }.Concat(t.Cast<Transform>().SelectMany(Tree));
 
 	/// <summary>The scene, the objects with colliders, the texts on screen and the last sound.</summary>
 	public static void Show()
