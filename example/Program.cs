@@ -50,6 +50,9 @@ public static class Program
 				break;
 			}
 		}
+		catch (TargetInvocationException e) {
+			Console.Error.WriteLine(w[1] + ": " + e.InnerException);	// as the engine logs a script's exception, and goes on
+		}
 		catch (IndexOutOfRangeException) {
 			Console.WriteLine("'" + w[0] + "' is missing an argument");
 		}
