@@ -18,12 +18,9 @@ public class EnemyHani : MonoBehaviour
 
     private void Update()
     {
-        // Turned off once the parent dies so the hero does not get re-flagged while the body is
-        // hidden.
-        if (enemy.status.hp <= 0)
-        {
-            GetComponent<Collider2D>().enabled = false;
-        }
+        // Off while the parent is dead so the hero does not get re-flagged while the body is
+        // hidden, and on again once it respawns.
+        GetComponent<Collider2D>().enabled = enemy.status.hp > 0;
     }
 
     void OnTriggerEnter2D(Collider2D col)
