@@ -112,8 +112,9 @@ public static class Program
 		if (!Scenes.Wired.TryGetValue(m.DeclaringType.Name + "." + m.Name, out string field)) return true;
 		object b = field == "" ? target : target.GetType().GetField(field).GetValue(target);
 		if (b is Array list) b = list.GetValue((int)values[0]);
-		Button button = b is GameObject g ? g.GetComponent<Button>() : ((Component)b).GetComponent<Button>();
-		return button.interactable && button.gameObject.activeInHierarchy;
+		GameObject g = b as GameObject ?? ((Component)b).gameObject;
+		Button button = g.GetComponent<Button>();
+		return (button == null || button.interactable) && g.activeInHierarchy;
 	}
 
 	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));

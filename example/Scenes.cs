@@ -22,6 +22,7 @@ public static class Scenes
 		["FuriwakePanel.PressHalfButton"] = "halfButtonList", ["SoubiShopContent.BuySoubi"] = "buyButton",
 		["SoubiKyokaContent.KyokaSoubi"] = "buyButton", ["ItemContent.PressUse"] = "itemButton",
 		["SoubiContentButton.PressSelf"] = "", ["HeroDeathPanel.Continue"] = "yesButton",
+		["TextBox.PressBoxButton"] = "", ["FriendTextBox.PressBoxButton"] = "",
 	};
 
 	public static void Register()

@@ -115,7 +115,9 @@ public class StageTests
 		Game.Run("tap 3.5 0", "wait 4");
 		Assert.True(DeathPanel);
 		Assert.Equal(50, M.gold);
-		Game.Run("call HeroDeathPanel.Continue", "wait 0.5");
+		Game.Run("call HeroDeathPanel.Continue");
+		Assert.True(DeathPanel);
+		Game.Run("wait 4", "call HeroDeathPanel.Continue", "wait 0.5");
 		Assert.Equal((0, 101), (M.redCrystal, M.gold));
 		Assert.Equal(H.status.maxHp, H.status.nowHp);
 		Assert.False(DeathPanel);
