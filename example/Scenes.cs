@@ -332,11 +332,12 @@ public static class Scenes
 		}
 		string[] talk = { "よくぞ来た、勇者よ。", "ここを通りたくば、我を倒してゆけ！" };
 		string[] end = { "ぐふっ……見事だ……。" };
-		var boss = FixedEnemy("Boss", 10, 0, map);
-		Add<Boss>(boss, b => { b.bossNumber = map == 3 ? 8 : map; b.bossString = talk; b.bossEndString = end; });
+		Add<Boss>(FixedEnemy("Boss", 10, 0, map), b => { b.bossNumber = map; b.bossString = talk; b.bossEndString = end; });
 		if (map == 3) {
-			boss.AddComponent<LastBoss>();
 			Add<EventBoss>(FixedEnemy("EventBoss", 10, 4, map), b => { b.eventBossNumber = 1; b.bossString = talk; b.bossEndString = end; });
+			var last = FixedEnemy("LastBoss", 10, -4, map + 1);
+			Add<Boss>(last, b => { b.bossNumber = 8; b.bossString = talk; b.bossEndString = end; });
+			last.AddComponent<LastBoss>();
 		}
 		if (map == 1) {
 			var drop = Obj("RedCrystalDrop", x: -3, y: 3);
@@ -362,7 +363,7 @@ public static class Scenes
 	{
 		var boss = Enemy<Enemy>(name, x, y, false);
 		boss.reCreateTime = -1;
-		boss.status = new EnemyStatus { defaultHp = 200 * map, atk = 8 * map, def = 3 * map, speed = 1.5f, luck = 2, exp = 100 * map, coin = 100 * map, zokuseiNum = map };
+		boss.status = new EnemyStatus { defaultHp = 200 * map, atk = 8 * map, def = 3 * map, speed = 1.5f, luck = 2, exp = 100 * map, coin = 100 * map, zokuseiNum = map % 4 };
 		return boss.gameObject;
 	}
 

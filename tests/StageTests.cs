@@ -154,7 +154,7 @@ public class StageTests
 		Game.Start("Game3", restart: true);
 		Has(Beat("EventBoss", 4), "talkText: ぐふっ……見事だ……。", "RedCrystal(Clone) at 10.0,4.0");
 		Assert.Equal(1, Game.Save.eventBossCrystalBoolIntList[1]);
-		Beat("Boss", 0);
+		Beat("LastBoss", -4);
 		Assert.Equal(8, Game.Save.eventRank);
 
 		Game.Start("Game1", restart: true);
@@ -163,7 +163,7 @@ public class StageTests
 		Assert.DoesNotContain("RedCrystal(Clone)", o);
 		Assert.Equal(8, Game.Save.eventRank);
 		Game.Start("Game3", restart: true);
-		Assert.DoesNotContain("Boss at 10.0,0.0", Game.Run("show"));
+		Assert.DoesNotContain("LastBoss at", Game.Run("show"));
 	}
 
 	[Fact]
