@@ -74,13 +74,10 @@ public static class Program
 			return;
 		}
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
-		var found = ((Object[])typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null))
-			.Where(o => o.GetType() == type).ToArray();
+		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
+		var all = Engine.Roots().SelectMany(Tree).Select(g => get.Invoke(g, null) as Component).Where(c => c != null && c.GetType() == type).ToArray();
 		// A button may be wired to a closed panel (e.g. DougaPanel.Init): with none active, the inactive ones.
-		if (found.Length == 0) {
-			MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
-			found = Engine.Roots().SelectMany(Tree).Select(g => get.Invoke(g, null) as Object).Where(o => o != null && o.GetType() == type).ToArray();
-		}
+		var found = all.Any(c => c.gameObject.activeInHierarchy) ? all.Where(c => c.gameObject.activeInHierarchy).ToArray() : all;
 		if (index >= found.Length) {
 			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
 			return;
