@@ -6,8 +6,9 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -16,17 +17,16 @@ public static class Program
 		Scenes.Register();
 		Engine.LoadFirst("Title");
 		string line;
-		while ((line = Console.ReadLine()) != null) {
-			if (!Command(line.Trim())) return;
-		}
-		Engine.Quit();
+		// The game may quit itself (the settings' data reset).
+		while (!Engine.HasQuit && (line = Console.ReadLine()) != null) Command(line.Trim());
+		if (!Engine.HasQuit) Engine.Quit();
 	}
 
-	/// <summary>Runs one typed command; false after quit.</summary>
-	public static bool Command(string line)
+	/// <summary>Runs one typed command.</summary>
+	public static void Command(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0) return true;
+		if (w.Length == 0) return;
 		try {
 			switch (w[0]) {
 			case "tap":
@@ -44,7 +44,7 @@ public static class Program
 				break;
 			case "quit":
 				Engine.Quit();
-				return false;
+				break;
 			default:
 				Console.WriteLine("unknown command '" + w[0] + "': tap X Y, wait SECONDS, call Type[.index].Method [args], show, quit");
 				break;
@@ -59,59 +59,35 @@ public static class Program
 		catch (FormatException) {
 			Console.WriteLine("not a number in '" + line + "'");
 		}
-		return true;
 	}
 
 	static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	/// <summary>What a UI button wired to Type.Method does: the method runs on the active object of that type.</summary>
+	/// <summary>A press of the index-th shown button of the scene whose wiring calls Type.Method with these arguments.</summary>
 	static void Call(string target, string args)
 	{
 		string[] p = target.Split('.');
-		Type type = typeof(Hero).Assembly.GetType(p[0]);
-		if (type == null || p.Length < 2) {
-			Console.WriteLine("call needs Type[.index].Method, with a type of the game: " + target);
-			return;
-		}
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
-		MethodInfo get = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(type);
-		var all = Engine.Roots().SelectMany(Tree).Select(g => get.Invoke(g, null) as Component).Where(c => c != null && c.GetType() == type).ToArray();
-		// A button may be wired to a closed panel (e.g. DougaPanel.Init): with none active, the inactive ones.
-		var found = all.Any(c => c.gameObject.activeInHierarchy) ? all.Where(c => c.gameObject.activeInHierarchy).ToArray() : all;
-		if (index >= found.Length) {
-			Console.WriteLine("no active " + p[0] + " number " + index + " on screen");
-			return;
+		var found = Engine.Roots().SelectMany(Tree).Where(g => g.activeInHierarchy).SelectMany(Events)
+			.Where(e => e.call.target != null && e.call.target.GetType().Name == p[0] && e.call.methodName == p[p.Length - 1] && (e.call.argument ?? "") == args)
+			.ToArray();
+		if (p.Length < 2 || index >= found.Length) {
+			Console.WriteLine("no button for " + (target + " " + args).Trim() + " on screen");
+		} else if (found[index].button != null && !found[index].button.interactable) {
+			Console.WriteLine("the button for " + (target + " " + args).Trim() + " is disabled");
+		} else {
+			found[index].e.Invoke();
 		}
-		MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == p[p.Length - 1] && !x.IsStatic);
-		if (m == null) {
-			Console.WriteLine(p[0] + " has no button method " + p[p.Length - 1]);
-			return;
-		}
-		ParameterInfo[] ps = m.GetParameters();
-		string[] a = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		var values = new object[ps.Length];
-		for (int i = 0; i < ps.Length; i++) {
-			// A last string parameter takes the rest of the line, which may be empty.
-			values[i] = ps[i].ParameterType == typeof(string) && i == ps.Length - 1
-				? string.Join(" ", a.Skip(i))
-				: Convert.ChangeType(a[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
-		}
-		if (!Enabled(found[index], m, values)) {
-			Console.WriteLine("the button for " + p[0] + "." + m.Name + " is disabled");
-			return;
-		}
-		m.Invoke(found[index], values);
 	}
 
-	/// <summary>A button that is hidden or not interactable can't be pressed (Scenes.Wired names each method's button).</summary>
-	static bool Enabled(Object target, MethodInfo m, object[] values)
+	// An object's events: its button's click (pressable while interactable), its trigger's pointer down and up.
+	static IEnumerable<(UnityEvent e, PersistentCall call, Button button)> Events(GameObject g)
 	{
-		if (!Scenes.Wired.TryGetValue(m.DeclaringType.Name + "." + m.Name, out string field)) return true;
-		object b = field == "" ? target : target.GetType().GetField(field).GetValue(target);
-		if (b is Array list) b = list.GetValue((int)values[0]);
-		GameObject g = b as GameObject ?? ((Component)b).gameObject;
-		Button button = g.GetComponent<Button>();
-		return (button == null || button.interactable) && g.activeInHierarchy;
+		Button b = g.GetComponent<Button>();
+		EventTrigger t = g.GetComponent<EventTrigger>();
+		var clicks = b == null ? new (UnityEvent, Button)[0] : new[] { (b.onClick, b) };
+		var triggers = t == null ? new (UnityEvent, Button)[0] : t.triggers.Select(x => (x.callback, (Button)null));
+		return clicks.Concat(triggers).SelectMany(x => x.Item1.persistentCalls.Select(c => (x.Item1, c, x.Item2)));
 	}
 
 	static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));

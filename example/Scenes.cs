@@ -5,25 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Scenes
 {
 	public const int ENEMY_LAYER = 8;
 	static readonly string[] STAGE_NAMES = { "北の森", "闇の洞窟", "魔王の塔" };
-
-	/// <summary>The scenes' button wiring: each method's button (a field of its script, "" for the script's own object).</summary>
-	public static readonly Dictionary<string, string> Wired = new Dictionary<string, string> {
-		["FriendTextBox.PressYesButton"] = "yesButton", ["FriendTextBox.PressNoButton"] = "noButton",
-		["FriendContent.PressKyokaButton"] = "kyokaButton", ["FriendContent.PressSammonButton"] = "callButton",
-		["FuriwakePanel.PressDecideButton"] = "decideButton", ["FuriwakePanel.PressResetButton"] = "FuriwakeResetButton",
-		["FuriwakePanel.PressPlusButton"] = "plusButtonList", ["FuriwakePanel.PushDown"] = "plusButtonList",
-		["FuriwakePanel.PressMainasuButton"] = "mainasuButtonList", ["FuriwakePanel.PushDownMainasu"] = "mainasuButtonList",
-		["FuriwakePanel.PressHalfButton"] = "halfButtonList", ["SoubiShopContent.BuySoubi"] = "buyButton",
-		["SoubiKyokaContent.KyokaSoubi"] = "buyButton", ["ItemContent.PressUse"] = "itemButton",
-		["SoubiContentButton.PressSelf"] = "", ["HeroDeathPanel.Continue"] = "yesButton",
-		["TextBox.PressBoxButton"] = "", ["FriendTextBox.PressBoxButton"] = "",
-	};
 
 	public static void Register()
 	{
@@ -94,6 +82,27 @@ public static class Scenes
 		return g;
 	}
 
+	/// <summary>The scene file's wiring of a button on g: a press calls target's method, with its fixed argument.</summary>
+	static GameObject Wire(GameObject g, UnityEngine.Object target, string method, string argument = null)
+	{
+		Button b = g.GetComponent<Button>();
+		(b != null ? b : g.AddComponent<Button>()).onClick.AddPersistentListener(target, method, argument);
+		return g;
+	}
+
+	static void Close(Component panel) => Wire(Obj("CloseButton", panel.transform), panel, "SelfClose");
+
+	/// <summary>A hold button's trigger: pointer down and up call target's down and up methods.</summary>
+	static void Hold(GameObject g, UnityEngine.Object target, string down, string up, string argument)
+	{
+		var trigger = g.AddComponent<EventTrigger>();
+		foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) }) {
+			var entry = new EventTrigger.Entry { eventID = id };
+			entry.callback.AddPersistentListener(target, method, argument);
+			trigger.triggers.Add(entry);
+		}
+	}
+
 	static void Camera()
 	{
 		Obj("Main Camera", tag: "MainCamera").AddComponent<Camera>();
@@ -101,7 +110,8 @@ public static class Scenes
 
 	// ---- the persistent objects, copied in every game scene ----
 
-	static void Persistent()
+	/// <summary>Builds them; returns the canvas that lives on.</summary>
+	static CommonCanvas Persistent()
 	{
 		Camera();
 		var sound = Obj("SoundManager");
@@ -123,9 +133,6 @@ public static class Scenes
 			Add<ItemExp>(Obj("ExpBook", item.transform), e => { e.expAmount = 100; e.itemStatus = ItemInfo("経験の書", "経験値を100得る。", 2, 1, 3, 1000); }),
 		});
 
-		var header = Obj("Header");
-		Add<Header>(header, h => h.headerButton = new[] { Obj("StatusButton", header.transform), Obj("ItemButton", header.transform), Obj("FriendButton", header.transform) });
-
 		var effect = Obj("EffectCanvas", tag: "EffectCanvas");
 		Add<EffectCanvas>(effect, e => {
 			e.hitEffect = Obj("HitEffect", effect.transform, active: false);
@@ -142,7 +149,17 @@ public static class Scenes
 			e.enemyCreatePool = Add<Pool>(Obj("EnemyCreatePool", effect.transform), p => p.prefab = create);
 		});
 
-		CommonCanvas();
+		var cc = CommonCanvas();
+		// The header is this scene's; its buttons press the canvas that lives on (the first scene's, else this one).
+		global::CommonCanvas live = global::CommonCanvas.s_commonCanvas != null ? global::CommonCanvas.s_commonCanvas : cc;
+		var header = Obj("Header");
+		Transform ht = header.transform;
+		Add<Header>(header, h => h.headerButton = new[] {
+			Wire(Obj("StatusButton", ht), live, "OpenStatusPanel"), Wire(Obj("ItemButton", ht), live, "OpenItemPanel"), Wire(Obj("FriendButton", ht), live, "OpenFriendPanel") });
+		Wire(Obj("KaidanButton", ht), live, "OpenKaidanPanel");
+		Wire(Obj("SettingButton", ht), live, "OpenSettingPanel");
+		Wire(Obj("ShopButton", ht), live, "OpenShopPanel");
+		Wire(Obj("SnsButton", ht), live, "OpenSns", "");
 
 		var hero = Obj("Hero", tag: "Hero");
 		var heroImage = Obj("HeroImage", hero.transform);
@@ -152,13 +169,14 @@ public static class Scenes
 			t.nextPointPrefab = Engine.Prefab("NextPoint");
 			t.nextPointPrefab.AddComponent<SpriteRenderer>();
 		});
-		Add<Hero>(hero);
+		Wire(Obj("ResetButton", cc.settingPanel.transform), Add<Hero>(hero), "Reset");
 		Collider(hero, 0.5f, false);
 
 		var friend = Obj("Friend", tag: "Friend");
 		Obj("FriendImage", friend.transform).AddComponent<SpriteRenderer>();
 		Add<Friend>(friend);
 		Collider(friend, 0.5f, true);
+		return live;
 	}
 
 	static SoubiStatus Gear(string name, int limit, int value, int cost, int zokusei, int hp, int atk, int def, int sp, int luck)
@@ -172,11 +190,11 @@ public static class Scenes
 		return new ItemStatus { itemName = name, itemDisc = disc, itemImage = Art("Item/" + name), itemNumber = number, limitLevel = limit, rareRate = rare, value = value };
 	}
 
-	static void CommonCanvas()
+	static CommonCanvas CommonCanvas()
 	{
 		var canvas = Obj("CommonCanvas", tag: "CommonCanvas");
 		Transform c = canvas.transform;
-		Add<CommonCanvas>(canvas, cc => {
+		return Add<CommonCanvas>(canvas, cc => {
 			cc.zokuseiImageList = new[] { Art("Zokusei/none"), Art("Zokusei/fire"), Art("Zokusei/water"), Art("Zokusei/wood") };
 			cc.redCrystal = Drop("RedCrystal", true, 1);
 			cc.blueMetalList = new[] { Drop("BlueMetal", false, 1), Drop("BigBlueMetal", false, 5) };
@@ -184,37 +202,76 @@ public static class Scenes
 			cc.stageLogo = Obj("StageLogo", c, active: false);
 			cc.stageLogoText = Add<Text>(Obj("StageLogoText", cc.stageLogo.transform));
 			cc.textBox = Add<TextBox>(Obj("TextBox", c, active: false));
+			Wire(cc.textBox.gameObject, cc.textBox, "PressBoxButton");
 
 			cc.statusPanel = Add<StatusPanel>(Obj("StatusPanel", c, active: false));
 			var status = cc.statusPanel.transform;
 			var furiwake = Obj("FuriwakePanel", status, active: false);
-			Add<FuriwakePanel>(furiwake, f => {
-				f.statusTextList = Many<Text>(furiwake, "point", 5);
-				f.addStatusTextList = Many<Text>(furiwake, "add", 5);
-				f.plusButtonList = Many<Button>(furiwake, "plus", 5);
-				f.mainasuButtonList = Many<Button>(furiwake, "minus", 5);
-				f.halfButtonList = Many<Button>(furiwake, "half", 5);
+			var fw = Add<FuriwakePanel>(furiwake, p => {
+				p.statusTextList = Many<Text>(furiwake, "point", 5);
+				p.addStatusTextList = Many<Text>(furiwake, "add", 5);
+				p.plusButtonList = Many<Button>(furiwake, "plus", 5);
+				p.mainasuButtonList = Many<Button>(furiwake, "minus", 5);
+				p.halfButtonList = Many<Button>(furiwake, "half", 5);
 			});
-			var soubiPanel = Obj("SoubiPanel", status, active: false);
-			Add<SoubiPanel>(soubiPanel, s => s.soubiContentButtonPrefab = Row<SoubiContentButton>("SoubiContent"));
+			for (int i = 0; i < 5; i++) {
+				string n = i + string.Empty;
+				Hold(Wire(fw.plusButtonList[i].gameObject, fw, "PressPlusButton", n), fw, "PushDown", "PushUp", n);
+				Hold(Wire(fw.mainasuButtonList[i].gameObject, fw, "PressMainasuButton", n), fw, "PushDownMainasu", "PushUpMainasu", n);
+				Wire(fw.halfButtonList[i].gameObject, fw, "PressHalfButton", n);
+			}
+			Wire(fw.decideButton.gameObject, fw, "PressDecideButton");
+			Wire(fw.FuriwakeResetButton, fw, "PressResetButton");
+			Close(fw);
+			var soubiPanel = Add<SoubiPanel>(Obj("SoubiPanel", status, active: false), s => s.soubiContentButtonPrefab = Row<SoubiContentButton>("SoubiContent"));
+			Wire(soubiPanel.soubiContentButtonPrefab, soubiPanel.soubiContentButtonPrefab.GetComponent<SoubiContentButton>(), "PressSelf");
+			Close(soubiPanel);
+			Wire(Obj("FuriwakeButton", status), fw, "Init");
+			Wire(Obj("BukiButton", status), soubiPanel, "Init", "0");
+			Wire(Obj("BouguButton", status), soubiPanel, "Init", "1");
+			Close(cc.statusPanel);
 
 			cc.itemPanel = Add<ItemPanel>(Obj("ItemPanel", c, active: false), p => p.contentPrefab = Row<ItemContent>("ItemContent"));
+			Wire(cc.itemPanel.contentPrefab.GetComponent<ItemContent>().itemButton.gameObject, cc.itemPanel.contentPrefab.GetComponent<ItemContent>(), "PressUse");
+			Close(cc.itemPanel);
 			cc.settingPanel = Add<Setting>(Obj("SettingPanel", c, active: false));
-			cc.itemShopPanel = Add<ItemShopPanel>(Obj("ItemShopPanel", c, active: false), p => p.contentPrefab = Row<ItemContent>("ItemShopContent"));
-			cc.rareShopPanel = Add<RareShopPanel>(Obj("RareShopPanel", c, active: false), p => p.contentPrefab = Row<ItemContent>("RareShopContent"));
+			foreach (string m in new[] { "ChangeBGM", "ChangeSE" }) {
+				Wire(Obj(m + "Up", cc.settingPanel.transform), cc.settingPanel, m, "1");
+				Wire(Obj(m + "Down", cc.settingPanel.transform), cc.settingPanel, m, "-1");
+			}
+			Close(cc.settingPanel);
+			cc.itemShopPanel = Add<ItemShopPanel>(Obj("ItemShopPanel", c, active: false), p => p.contentPrefab = ShopRow("ItemShopContent"));
+			cc.rareShopPanel = Add<RareShopPanel>(Obj("RareShopPanel", c, active: false), p => p.contentPrefab = ShopRow("RareShopContent"));
+			Close(cc.itemShopPanel);
+			Close(cc.rareShopPanel);
 			cc.shopPanel = Add<ShopPanel>(Obj("ShopPanel", c, active: false), p => p.packList = new[] { 5, 30, 100 });
+			for (int i = 0; i < 3; i++) Wire(Obj("Pack" + i, cc.shopPanel.transform), cc.shopPanel, "Buy", i + string.Empty);
+			Close(cc.shopPanel);
 			cc.soubiShopPanel = Add<SoubiShopPanel>(Obj("SoubiShopPanel", c, active: false), p => {
 				p.shopContentPrefab = Row<SoubiShopContent>("SoubiShopContent");
 				p.kyokaContentPrefab = Row<SoubiKyokaContent>("SoubiKyokaContent");
 			});
+			var shopRow = cc.soubiShopPanel.shopContentPrefab.GetComponent<SoubiShopContent>();
+			Wire(shopRow.buyButton.gameObject, shopRow, "BuySoubi");
+			var kyokaRow = cc.soubiShopPanel.kyokaContentPrefab.GetComponent<SoubiKyokaContent>();
+			Wire(kyokaRow.buyButton.gameObject, kyokaRow, "KyokaSoubi");
+			Close(cc.soubiShopPanel);
 			cc.dougaPanel = Add<DougaPanel>(Obj("DougaPanel", c, active: false), p => Add<Text>(Obj("msgText", p.transform)).text = "動画を見て<color=red>赤の秘石</color>を1個もらいますか？");
+			Wire(cc.dougaPanel.yesButton.gameObject, cc.dougaPanel, "DougaStart");
+			Wire(cc.dougaPanel.noButton.gameObject, cc.dougaPanel, "SelfClose");
 			var kaidan = Obj("KaidanPanel", c, active: false);
 			cc.kaidanPanel = Add<KaidanPanel>(kaidan, k => k.contentList = Many<KaidanContent>(kaidan, "Map", 3, (row, i) => {
 				Add<Text>(Obj("mapName", row.transform)).text = STAGE_NAMES[i];
 				row.newImageObject = Obj("newImageObject", row.transform);
 				Add<Text>(row.newImageObject).text = "NEW";
+				Wire(row.gameObject, row, "PressButton");
 			}));
+			Wire(cc.kaidanPanel.uraButton, cc.kaidanPanel, "OpenUra");
+			Wire(Obj("normalButton", kaidan.transform), cc.kaidanPanel, "OpenNormal");
+			Close(cc.kaidanPanel);
 			cc.reviewPanel = Add<ReviewPanel>(Obj("ReviewPanel", c, active: false), p => Add<Text>(Obj("msgText", p.transform)).text = "楽しんでいただけたら、レビューで応援してください！");
+			Wire(Obj("ReviewButton", cc.reviewPanel.transform), cc.reviewPanel, "PressReview");
+			Close(cc.reviewPanel);
 			var friendPanel = Obj("FriendPanel", c, active: false);
 			cc.friendPanel = Add<FriendPanel>(friendPanel, p => p.contentList = Many<FriendContent>(friendPanel, "Friend", 2, (f, i) => {
 				f.rareText = Add<Text>(Obj("rareText", f.transform));
@@ -225,18 +282,40 @@ public static class Scenes
 				f.imageName = i == 0 ? "slime" : "golem";
 				f.value = i == 0 ? 3 : 5;
 				f.friendStatus = i == 0
-					? new FriendStatus { defaultHp = 60, defaultAtk = 5, defaultDef = 2, defaultLuck = 1, speed = 1.5f }
-					: new FriendStatus { defaultHp = 150, defaultAtk = 12, defaultDef = 8, defaultLuck = 3, speed = 2f };
+					? new FriendStatus { defaultHp = 60, defaultAtk = 5, defaultDef = 2, speed = 1.5f }
+					: new FriendStatus { defaultHp = 150, defaultAtk = 12, defaultDef = 8, speed = 2f };
 			}));
-			cc.friendTextBox = Add<FriendTextBox>(Obj("FriendTextBox", c, active: false));
+			foreach (FriendContent f in cc.friendPanel.contentList) {
+				Wire(f.kyokaButton.gameObject, f, "PressKyokaButton");
+				Wire(f.callButton.gameObject, f, "PressSammonButton");
+			}
+			Close(cc.friendPanel);
+			var box = cc.friendTextBox = Add<FriendTextBox>(Obj("FriendTextBox", c, active: false));
+			Wire(box.gameObject, box, "PressBoxButton");
+			Wire(box.yesButton.gameObject, box, "PressYesButton");
+			Wire(box.noButton.gameObject, box, "PressNoButton");
 			cc.tenseiPanel = Add<TenseiPanel>(Obj("TenseiPanel", c, active: false));
+			Wire(Obj("TenseiButton", cc.tenseiPanel.transform), cc.tenseiPanel, "Tensei");
+			Close(cc.tenseiPanel);
 			cc.rankinguPanel = Add<RankingPanel>(Obj("RankingPanel", c, active: false), p => p.contentPrefab = Row<RankingContent>("RankingContent"));
+			Close(cc.rankinguPanel);
 			var death = Obj("HeroDeathPanel", c, active: false);
-			cc.heroDeathPanel = Add<HeroDeathPanel>(death, d => {
-				d.buttonParent = Obj("buttonParent", death.transform);
-				d.yesButton = Add<Button>(Obj("yesButton", d.buttonParent.transform));
+			var d = cc.heroDeathPanel = Add<HeroDeathPanel>(death, p => {
+				p.buttonParent = Obj("buttonParent", death.transform);
+				p.yesButton = Add<Button>(Obj("yesButton", p.buttonParent.transform));
 			});
+			Wire(d.yesButton.gameObject, d, "Continue");
+			Wire(Obj("homeButton", d.buttonParent.transform), d, "TranditionHome");
+			Wire(Obj("kakinButton", d.buttonParent.transform), d, "OpenKakinPanel");
 		});
+	}
+
+	/// <summary>A shop's row: an item row whose button buys its item.</summary>
+	static GameObject ShopRow(string name)
+	{
+		var g = Row<ItemShopContent>(name);
+		Wire(g.GetComponent<ItemShopContent>().itemButton.gameObject, g.GetComponent<ItemShopContent>(), "PressBuy");
+		return g;
 	}
 
 	static GameObject Drop(string name, bool red, int amount)
@@ -261,13 +340,14 @@ public static class Scenes
 
 	static void Home()
 	{
-		Persistent();
+		CommonCanvas live = Persistent();
 		Add<GameMaster>(Obj("GameMaster"), g => {
 			g.bgmNumber = 1;
 			g.stageName = "はじまりの村";
 			g.startPointList = new[] { Obj("StartPoint0").transform, Obj("StartPoint1", x: 8).transform };
 		});
 		Obj("HomeMaster").AddComponent<HomeMaster>();
+		Wire(Obj("DougaButton"), live.dougaPanel, "Init");
 		Npc<NPC>("Villager", -6, 3, "いらっしゃい、勇者さま。", "北の森には魔物が出るよ。");
 		Npc<LevelNPC>("Teacher", -3, 3, "修行は積んでいるかね？");
 		Set(Npc<SonchoNPC>("Soncho", 0, 3, "ふむ、まだ早いようじゃ。").GetComponent<SonchoNPC>(), s => {
@@ -411,5 +491,6 @@ public static class Scenes
 			m.magicObject = Obj("MagicEffect", g.transform, active: false);
 			Obj("Magic", m.magicObject.transform).AddComponent<Magic>();
 		});
+		Wire(g.GetComponent<MagicRay>().magicButtonObject, g.GetComponent<MagicRay>(), "PressMagicButton");
 	}
 }

@@ -9,7 +9,6 @@ public class FriendStatus
     public int defaultHp = 100;
     public int defaultAtk = 5;
     public int defaultDef = 1;
-    public int defaultLuck = 1;
 
     public float speed = 1.5f;  // 攻撃の間隔（秒）
 
@@ -19,9 +18,6 @@ public class FriendStatus
     public int atk;
     [HideInInspector]
     public int def;
-    [HideInInspector]
-    public int luck;
-
     [HideInInspector]
     public int plusAmount;
 
@@ -37,7 +33,6 @@ public class FriendStatus
         hp = defaultHp + defaultHp * plusAmount / 10;
         atk = defaultAtk + defaultAtk * plusAmount / 10;
         def = defaultDef + defaultDef * plusAmount / 10;
-        luck = defaultLuck + defaultLuck * plusAmount / 10;
 
         maxHp = hp;
     }

@@ -67,6 +67,8 @@ public class Hero : MonoBehaviour {
 
 	public void Reset(){
 		SaveData.Instance.Reset ();
+		// 終了時の保存が新しいデータを書き、次の起動はプロローグから
+		Application.Quit ();
 	}
 
 	// Use this for initialization

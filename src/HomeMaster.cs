@@ -6,6 +6,11 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class HomeMaster : MonoBehaviour {
 
+	void Awake(){
+		// 村はいつも表（裏になるのは裏の一覧から入ったマップだけ）
+		CommonCanvas.isUraBool = false;
+	}
+
 	void Start(){
 		// 一度 Home に来たら次回からはタイトルから直接 Home へ
 		SaveData.Instance.firstGame = 1;

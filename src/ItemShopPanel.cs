@@ -12,10 +12,13 @@ public class ItemShopPanel : ItemPanel
 		int price = Price(Item.s_item.itemList[index].itemStatus);
 		row.itemdisc.text += "\n値段 " + price;
 		row.itemButton.interactable = price <= Wallet();
+		ItemShopContent shopRow = (ItemShopContent)row;
+		shopRow.shop = this;
+		shopRow.index = index;
 	}
 
 	/// <summary>
-	/// 行の購入ボタン。index は Item.s_item.itemList の番号。
+	/// 行（ItemShopContent）の購入。index は Item.s_item.itemList の番号。
 	/// </summary>
 	public void Buy(int index) {
 		int price = Price(Item.s_item.itemList[index].itemStatus);

@@ -2,11 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// 階段。開いたマップ（mapRank）までの行を出す。ラスボスを倒した後（eventRank 8 以上）は裏の一覧も選べる。
+/// 裏かどうかは入るマップで決まる（押した行の一覧）。
 /// </summary>
 public class KaidanPanel : MonoBehaviour
 {
 	public KaidanContent[] contentList;	// マップごとの行（シーンに固定）
 	public GameObject uraButton;
+	bool isUraList;	// 出している一覧
 
 	public void Init() {
 		ShowList(false);
@@ -25,7 +27,7 @@ public class KaidanPanel : MonoBehaviour
 	}
 
 	void ShowList(bool isUra) {
-		CommonCanvas.isUraBool = isUra;
+		isUraList = isUra;
 		int mapRank = SavableSingleton<SaveData>.Instance.mapRank;
 		for (int i = 0; i < contentList.Length; i++) {
 			if (i >= mapRank) {
@@ -44,6 +46,7 @@ public class KaidanPanel : MonoBehaviour
 	/// 行を押してシーンが変わるとき。勇者は次のシーンでそのまま動ける。
 	/// </summary>
 	public void TranditionClose() {
+		CommonCanvas.isUraBool = isUraList;
 		gameObject.SetActive(false);
 		CommonCanvas.isSomeThingPanelOpen = false;
 	}

@@ -62,12 +62,13 @@ public class Soubi : MonoBehaviour
             try
             {
                 // A missing save entry is a null element, which throws here. The entry is then
-                // created, so its stats keep the Inspector defaults until the next Init.
+                // created and the gear Inited at plus 0.
                 bukiList[i].Init(SavableSingleton<SaveData>.Instance.bukiSaveDataList[i].plusAmount);
             }
             catch(System.NullReferenceException)//読み込んだら存在しないことが発覚したのでつくってみる
             {
                 SavableSingleton<SaveData>.Instance.bukiSaveDataList[i] = new SoubiSaveData();
+                bukiList[i].Init(0);
                 if(i == 0)
                 {
                     // Slot 0 is marked owned on creation, so a fresh save always has a starter
@@ -87,6 +88,7 @@ public class Soubi : MonoBehaviour
             catch (System.NullReferenceException)
             {
                 SavableSingleton<SaveData>.Instance.bouguSaveDataList[i] = new SoubiSaveData();
+                bouguList[i].Init(0);
                 if (i == 0)
                 {
                     SavableSingleton<SaveData>.Instance.bouguSaveDataList[i].getBoolInt = 1;

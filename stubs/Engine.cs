@@ -100,7 +100,8 @@ namespace UnityEngine
 			Input.pressed = true;
 		}
 
-		public static void Quit() { foreach (var m in Scripts()) if (m.gameObject.activeInHierarchy) Send(m, "OnApplicationQuit"); }
+		public static bool HasQuit { get; private set; }
+		public static void Quit() { HasQuit = true; foreach (var m in Scripts()) if (m.gameObject.activeInHierarchy) Send(m, "OnApplicationQuit"); }
 		public static void Pause(bool paused) { foreach (var m in Scripts()) if (m.gameObject.activeInHierarchy) Send(m, "OnApplicationPause", paused); }
 
 		// プログラムの再起動
@@ -112,7 +113,7 @@ namespace UnityEngine
 			now = 0; frame = 0;
 			Application.targetFrameRate = 60;
 			PlayerPrefs.Unload();
-			SceneName = ""; LastSound = null;
+			SceneName = ""; LastSound = null; HasQuit = false;
 		}
 
 		// シーンの外の資産: 起こされず, 更新されず, 見つからない

@@ -14,6 +14,7 @@ namespace UnityEngine
 			get { return Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.GetFullPath("save")).FullName; }
 		}
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
+		public static void Quit() => Engine.Quit();
 	}
 
 	// 全キーを persistentDataPath/prefs.json ひとつに持つ

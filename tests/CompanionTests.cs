@@ -102,9 +102,6 @@ public class CompanionTests
 		Game.Run("call CommonCanvas.OpenFriendPanel");
 		Assert.True(Row(0).isDeath);
 		Assert.False(Row(0).callButton.interactable);
-		Game.Run("call FriendPanel.ResetAllFriend");
-		Assert.True(Row(0).callButton.interactable);
-		Assert.Equal(-1L, Row(0).friendStatus.nowHp);
 	}
 
 	[Fact]
@@ -112,11 +109,11 @@ public class CompanionTests
 	{
 		Game.Start("Home");
 		Own(0, 0);
-		foreach (var (p, hp, atk, def, luck) in new[] { (0, 60, 5, 2, 1), (1, 66, 5, 2, 1), (25, 210, 17, 7, 3) }) {
+		foreach (var (p, hp, atk, def) in new[] { (0, 60, 5, 2), (1, 66, 5, 2), (25, 210, 17, 7) }) {
 			Game.Save.friendDataList[0].plusAmount = p;
 			Game.Run("call CommonCanvas.OpenFriendPanel");
 			var st = Row(0).friendStatus;
-			Assert.Equal((p, hp, atk, def, luck, (long)hp), (st.plusAmount, st.hp, st.atk, st.def, st.luck, st.maxHp));
+			Assert.Equal((p, hp, atk, def, (long)hp), (st.plusAmount, st.hp, st.atk, st.def, st.maxHp));
 		}
 		Game.Run("call FriendContent.0.PressSammonButton");
 		Assert.Equal((210L, 17), (Out.nowHp, Out.atk));

@@ -54,7 +54,7 @@ public static class Game
 		var output = new StringWriter();
 		Console.SetOut(output);
 		try {
-			foreach (string c in commands) Program.Command(c);
+			foreach (string c in commands.TakeWhile(_ => !Engine.HasQuit)) Program.Command(c);
 		}
 		finally {
 			Console.SetOut(old);

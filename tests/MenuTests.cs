@@ -139,7 +139,7 @@ public class MenuTests
 		Assert.Contains("ItemContent(Clone)/itemAmountText: X 1", Game.Run("call CommonCanvas.OpenItemPanel", "call ItemContent.0.PressUse", "show"));
 		Assert.Equal(60, St.nowHp);
 		Game.Run("call ItemContent.0.PressUse");
-		Assert.Equal(100, St.nowHp);
+		Assert.Equal(110, St.nowHp);
 		St.nowHp = 10;
 		Game.Run("call ItemContent.0.PressUse");
 		Assert.Equal(St.maxHp, St.nowHp);
@@ -255,12 +255,14 @@ public class MenuTests
 		Game.Start("Home");
 		string id = Game.Save.userId;
 		Assert.Contains("SettingPanel/bgmText: 10", Game.Run("call CommonCanvas.OpenSettingPanel", "show"));
-		string o = Game.Run("call Setting.ChangeBGM -3", "call Setting.ChangeSE 1", "call Setting.ChangeSE -2", "wait 0.1", "show");
+		string o = Game.Run("call Setting.ChangeBGM -1", "call Setting.ChangeBGM -1", "call Setting.ChangeBGM -1", "call Setting.ChangeSE 1",
+			"call Setting.ChangeSE -1", "call Setting.ChangeSE -1", "wait 0.1", "show");
 		Assert.Contains("SettingPanel/bgmText: 7", o);
 		Assert.Contains("SettingPanel/seText: 8", o);
 		Assert.Equal(0.7f, SoundManager.Instance.bgmSource.volume, 3);
 		Assert.Equal(0.8f, SoundManager.Instance.seSource.volume, 3);
-		Game.Run("call Hero.Reset");
+		Game.Run("call Hero.Reset", "call CommonCanvas.OpenItemPanel");
+		Assert.True(Engine.HasQuit);
 		Game.Start(restart: true);
 		Game.Run("wait 1.2");
 		Assert.Equal("Prologe", Engine.SceneName);

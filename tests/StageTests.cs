@@ -126,7 +126,7 @@ public class StageTests
 		Game.Run("wait 3");
 		var row = CommonCanvas.s_commonCanvas.friendPanel.contentList[0];
 		row.isDeath = true;
-		Game.Run("call HeroDeathPanel.TranditionHome", "wait 1.5");
+		Game.Run("wait 2", "call HeroDeathPanel.TranditionHome", "wait 1.5");
 		Assert.Equal("Home", Engine.SceneName);
 		Assert.Equal(50, M.gold);
 		Assert.Equal(H.status.maxHp, H.status.nowHp);

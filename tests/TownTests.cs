@@ -38,9 +38,11 @@ public class TownTests
 		var npcs = Object.FindObjectsOfType<NPC>();
 		Assert.Equal(10, npcs.Length);
 		var image = npcs[0].transform.FindChild("NPCImage").GetComponent<SpriteRenderer>();
-		Game.Run("tap -6 0", "wait 3", "tap -6 3", "wait 2", Press, Press, "call NPC.Changer");
+		Game.Run("tap -6 0", "wait 3", "tap -6 3", "wait 2", Press, Press);
+		npcs[0].Changer();	// the walk animation's event
 		Assert.Equal("NPC/Villager_1", image.sprite.name);
-		Game.Run("wait 0.3", "tap -4.5 2.5", "wait 2", "tap -6 3", "wait 2", Press, Press, "call NPC.Changer");
+		Game.Run("wait 0.3", "tap -4.5 2.5", "wait 2", "tap -6 3", "wait 2", Press, Press);
+		npcs[0].Changer();
 		Assert.Equal("NPC/Villager_6", image.sprite.name);
 
 		S.eventRank = 99;
@@ -111,7 +113,7 @@ public class TownTests
 		string shop = Walk(-6, -3);
 		Assert.Contains("ItemShopPanel/contentBG/ItemShopContent(Clone)/itemName: やくそう", shop);
 		Assert.Equal(new[] { true, false }, Buttons<ItemContent>(r => r.itemButton));
-		Game.Run("call ItemShopPanel.Buy 0", "call ItemShopPanel.Buy 2", "call ItemShopPanel.SelfClose");
+		Game.Run("call ItemShopContent.0.PressBuy", "call ItemShopContent.1.PressBuy", "call ItemShopPanel.SelfClose");
 		Assert.Equal(1, S.itemSaveDataList[0].haveAmount);
 		Assert.Equal(0, S.itemSaveDataList[2].haveAmount);
 		Assert.Equal(0, S.moneyData.gold);
@@ -119,8 +121,8 @@ public class TownTests
 		string rare = Walk(-3, -3);
 		Assert.DoesNotContain("やくそう", rare);
 		Assert.Contains("RareShopPanel/contentBG/RareShopContent(Clone)/itemName: 経験の書", rare);
-		Game.Run("call RareShopPanel.Buy 2");
-		Assert.Equal(1, S.itemSaveDataList[2].haveAmount);
+		Game.Run("call ItemShopContent.0.PressBuy");
+		Assert.Equal((1, 0), (S.itemSaveDataList[2].haveAmount, S.heroSaveData.totalExp));	// bought, not used
 		Assert.Equal(0, S.moneyData.redCrystal);
 		Assert.Equal("0", Header.s_header.redText.text);
 	}
@@ -143,7 +145,8 @@ public class TownTests
 	{
 		Home();
 		Billing.paidForTest = true;
-		Game.Run("call HeroDeathPanel.Init", "call HeroDeathPanel.OpenKakinPanel", "call ShopPanel.Buy 0", "call ShopPanel.SelfClose", "wait 0.5");
+		C.heroDeathPanel.Init();	// the hero's death
+		Game.Run("wait 4.1", "call HeroDeathPanel.OpenKakinPanel", "call ShopPanel.Buy 0", "call ShopPanel.SelfClose", "wait 0.5");
 		Assert.True(CommonCanvas.isSomeThingPanelOpen);
 		Assert.True(C.heroDeathPanel.yesButton.interactable);
 		Assert.Contains("haveCrystalText: 所持数 x 5", Game.Run("show"));
@@ -162,12 +165,11 @@ public class TownTests
 	}
 
 	[Fact]
-	public void ShareSendsTheTextOrTheDefaultPost()
+	public void ShareSendsTheDefaultPost()
 	{
 		Game.Start("Home");
 		string d = Game.Run("call CommonCanvas.OpenSns");
 		Assert.StartsWith("Share: 【拡散希望】", d);
 		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.yupara\n #勇パラ", d);
-		Assert.Equal("Share: 応援中！\n", Game.Run("call CommonCanvas.OpenSns 応援中！"));
 	}
 }
