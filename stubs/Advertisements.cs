@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Finished }
 
 	public class ShowOptions
 	{
@@ -12,8 +12,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool IsReady(string placementId) => true;
-
 		public static void Show(string placementId, ShowOptions options)
 		{
 			Console.WriteLine("Rewarded video plays: " + placementId);

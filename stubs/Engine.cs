@@ -18,8 +18,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => 1f / Application.targetFrameRate;
-		public static float fixedDeltaTime => deltaTime;
-		public static float time => (float)Engine.now;
 	}
 
 	public static class Input
@@ -102,7 +100,6 @@ namespace UnityEngine
 
 		public static bool HasQuit { get; private set; }
 		public static void Quit() { HasQuit = true; foreach (var m in Scripts()) if (m.gameObject.activeInHierarchy) Send(m, "OnApplicationQuit"); }
-		public static void Pause(bool paused) { foreach (var m in Scripts()) if (m.gameObject.activeInHierarchy) Send(m, "OnApplicationPause", paused); }
 
 		// プログラムの再起動
 		public static void Reset()
@@ -289,16 +286,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-	}
-
 	// 読み込みはフレームの終わり
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Engine.pending = sceneName; }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { Engine.pending = sceneName; return new AsyncOperation(); }
-		public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName }; }
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Behaviour
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class Animator : Behaviour
@@ -49,7 +48,6 @@ namespace UnityEngine
 			isPlaying = true;
 			Engine.LastSound = clip.name;
 		}
-		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip oneShot) { Engine.LastSound = oneShot.name; }
 	}
 }

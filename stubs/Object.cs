@@ -171,7 +171,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 	}
@@ -188,8 +188,6 @@ namespace UnityEngine
 			Engine.timers.Add(new Engine.Timer { owner = this, method = methodName, due = Engine.now + time, frame = Engine.frame });
 		}
 		public Coroutine StartCoroutine(string methodName) { return Engine.StartRoutine(this, (IEnumerator)Engine.Send(this, methodName)); }
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { Engine.timers.RemoveAll(t => ReferenceEquals(t.owner, this) && t.it != null); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -200,15 +198,13 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get { return _parent; } set { SetParent(value); } }
+		public Transform parent { get { return _parent; } }
 		// 回転と拡大は位置に入れない
 		public Vector3 position
 		{
 			get { return _parent is null ? localPosition : _parent.position + localPosition; }
 			set { localPosition = _parent is null ? value : value - _parent.position; }
 		}
-		public int childCount => children.Count;
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// "A/B" は直接の子を名前でたどる

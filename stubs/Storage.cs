@@ -35,14 +35,9 @@ namespace UnityEngine
 		static bool TryGet(string key, JsonValueKind kind, out JsonElement v) => Prefs.TryGetValue(key, out v) && v.ValueKind == kind;
 
 		public static void SetString(string key, string value) => Set(key, value);
-		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static string GetString(string key, string defaultValue = "") => TryGet(key, JsonValueKind.String, out var v) ? v.GetString() : defaultValue;
-		public static int GetInt(string key, int defaultValue = 0) => TryGet(key, JsonValueKind.Number, out var v) && v.TryGetInt32(out int i) ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => TryGet(key, JsonValueKind.Number, out var v) ? v.GetSingle() : defaultValue;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		// 再起動の代わり: 次の読み出しでファイルから読み直す
 		public static void Unload() { cache = null; }
@@ -54,15 +49,5 @@ namespace UnityEngine
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 		public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-		// JSON にあるフィールドだけ上書きする
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			using (JsonDocument doc = JsonDocument.Parse(json))
-				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-				{
-					var f = objectToOverwrite.GetType().GetField(p.Name);
-					if (f != null) f.SetValue(objectToOverwrite, p.Value.Deserialize(f.FieldType, options));
-				}
-		}
 	}
 }

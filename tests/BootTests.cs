@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,8 @@ public class BootTests
 		Assert.DoesNotContain("talkText", Game.Run("call TextBox.PressBoxButton", "wait 0.5", "show"));
 		Assert.False(CommonCanvas.isSomeThingPanelOpen);
 		Assert.Equal(3, Game.Save.itemSaveDataList[0].haveAmount);
+		var st = Hero.s_hero.status;
+		Assert.Equal((120L, 6, 3), (st.maxHp, st.atk, st.def));	// a new save's sword and clothes count
 
 		Game.Start("Prologe", restart: true);
 		Assert.Equal(6, Game.Save.itemSaveDataList[0].haveAmount);
@@ -49,5 +52,23 @@ public class BootTests
 		Assert.Equal(123, Game.Save.moneyData.gold);
 		Assert.Equal(4, Game.Save.heroSaveData.pointList[2]);
 		Assert.Contains("Header/goldText: 123", Game.Run("show"));
+	}
+
+	[Fact]
+	public void CallPressesOnlyAButtonThatIsShownAndInteractable()
+	{
+		Game.Start("Home");
+		Game.Save.eventRank = 2;
+		string before = JsonUtility.ToJson(Game.Save);
+		string o = Game.Run("call KaidanContent.0.PressButton", "call TenseiPanel.Tensei", "call CommonCanvas.OpenKaidanPanel", "call KaidanPanel.OpenUra",
+			"call KaidanContent.0.PressButton", "call KaidanPanel.SelfClose", "call DougaPanel.DougaStart", "call ReviewPanel.PressReview", "call ShopPanel.Buy 0",
+			"call ItemShopPanel.Buy 1", "call RareShopPanel.Buy 0", "call HeroDeathPanel.TranditionHome", "call FriendPanel.ResetAllFriend", "call Hero.AddMoney 5",
+			"call CommonCanvas.OpenStatusPanel", "call FuriwakePanel.Init", "call FuriwakePanel.PressPlusButton 0", "wait 1");
+		Assert.Equal(12, o.Split('\n').Count(l => l.StartsWith("no button for ") && l.EndsWith(" on screen")));
+		Assert.Contains("the button for FuriwakePanel.PressPlusButton 0 is disabled", o);
+		Assert.Equal(("Home", before), (Engine.SceneName, JsonUtility.ToJson(Game.Save)));
+
+		Game.Start("Game1", restart: true);
+		Assert.Equal("no button for DougaPanel.Init on screen\n", Game.Run("call DougaPanel.Init"));	// the video is the village's
 	}
 }

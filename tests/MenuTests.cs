@@ -170,7 +170,11 @@ public class MenuTests
 		Game.Run("call KaidanContent.0.PressButton", "wait 1");
 		Assert.Contains("Header/stageNameText: 裏・北の森", Game.Run("show"));
 		Assert.All(Object.FindObjectsOfType<Enemy>(), e => Assert.True(e.status.atk >= 300));
-		Game.Run("call CommonCanvas.OpenKaidanPanel", "call KaidanContent.0.PressButton", "wait 1");
+		// The mode is the map entered's: a list shown and closed leaves it, and the village is never ura.
+		Game.Run("call CommonCanvas.OpenKaidanPanel", "call KaidanPanel.SelfClose");
+		Assert.True(CommonCanvas.isUraBool);
+		Assert.Contains("Header/stageNameText: はじまりの村", Game.Run("wait 0.5", "tap -6 0", "wait 3", "show"));
+		Game.Run("call CommonCanvas.OpenKaidanPanel", "call KaidanContent.0.PressButton", "wait 1", "call CommonCanvas.OpenKaidanPanel", "call KaidanPanel.OpenUra", "call KaidanPanel.SelfClose");
 		Assert.False(CommonCanvas.isUraBool);
 		Assert.Contains("Header/stageNameText: 北の森", Game.Run("show"));
 		Assert.All(Object.FindObjectsOfType<Enemy>(), e => Assert.True(e.status.atk < 300));
