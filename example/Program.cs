@@ -67,14 +67,15 @@ public static class Program
 	static void Call(string target, string args)
 	{
 		string[] p = target.Split('.');
+		string name = (target + " " + args).Trim();
 		int index = p.Length > 2 ? int.Parse(p[1]) : 0;
 		var found = Engine.Roots().SelectMany(Tree).Where(g => g.activeInHierarchy).SelectMany(Events)
 			.Where(e => e.call.target != null && e.call.target.GetType().Name == p[0] && e.call.methodName == p[p.Length - 1] && (e.call.argument ?? "") == args)
 			.ToArray();
 		if (p.Length < 2 || index >= found.Length) {
-			Console.WriteLine("no button for " + (target + " " + args).Trim() + " on screen");
+			Console.WriteLine("no button for " + name + " on screen");
 		} else if (found[index].button != null && !found[index].button.interactable) {
-			Console.WriteLine("the button for " + (target + " " + args).Trim() + " is disabled");
+			Console.WriteLine("the button for " + name + " is disabled");
 		} else {
 			found[index].e.Invoke();
 		}

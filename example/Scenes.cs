@@ -2,7 +2,6 @@
 // Game1..Game3). Each game scene holds its copy of the persistent objects, as the scenes of such a game do; the
 // scripts' own Awake keeps the first and destroys the copies. Content is the least that lets every job run.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -72,13 +71,15 @@ public static class Scenes
 		return list;
 	}
 
-	/// <summary>A row prefab: an asset outside the scene with its UI filled.</summary>
-	static GameObject Row<T>(string name) where T : Component
+	/// <summary>A row prefab: an asset outside the scene with its UI filled; a press of its button (the row's own, or
+	/// the one that button picks) calls the row's method.</summary>
+	static GameObject Row<T>(string name, string method = null, Func<T, Component> button = null) where T : Component
 	{
 		var g = Engine.Prefab(name);
 		g.AddComponent<Image>();
 		g.AddComponent<Button>();
-		Add<T>(g);
+		T row = Add<T>(g);
+		if (method != null) Wire(button == null ? g : button(row).gameObject, row, method);
 		return g;
 	}
 
@@ -223,16 +224,14 @@ public static class Scenes
 			Wire(fw.decideButton.gameObject, fw, "PressDecideButton");
 			Wire(fw.FuriwakeResetButton, fw, "PressResetButton");
 			Close(fw);
-			var soubiPanel = Add<SoubiPanel>(Obj("SoubiPanel", status, active: false), s => s.soubiContentButtonPrefab = Row<SoubiContentButton>("SoubiContent"));
-			Wire(soubiPanel.soubiContentButtonPrefab, soubiPanel.soubiContentButtonPrefab.GetComponent<SoubiContentButton>(), "PressSelf");
+			var soubiPanel = Add<SoubiPanel>(Obj("SoubiPanel", status, active: false), s => s.soubiContentButtonPrefab = Row<SoubiContentButton>("SoubiContent", "PressSelf"));
 			Close(soubiPanel);
 			Wire(Obj("FuriwakeButton", status), fw, "Init");
 			Wire(Obj("BukiButton", status), soubiPanel, "Init", "0");
 			Wire(Obj("BouguButton", status), soubiPanel, "Init", "1");
 			Close(cc.statusPanel);
 
-			cc.itemPanel = Add<ItemPanel>(Obj("ItemPanel", c, active: false), p => p.contentPrefab = Row<ItemContent>("ItemContent"));
-			Wire(cc.itemPanel.contentPrefab.GetComponent<ItemContent>().itemButton.gameObject, cc.itemPanel.contentPrefab.GetComponent<ItemContent>(), "PressUse");
+			cc.itemPanel = Add<ItemPanel>(Obj("ItemPanel", c, active: false), p => p.contentPrefab = Row<ItemContent>("ItemContent", "PressUse", r => r.itemButton));
 			Close(cc.itemPanel);
 			cc.settingPanel = Add<Setting>(Obj("SettingPanel", c, active: false));
 			foreach (string m in new[] { "ChangeBGM", "ChangeSE" }) {
@@ -240,21 +239,17 @@ public static class Scenes
 				Wire(Obj(m + "Down", cc.settingPanel.transform), cc.settingPanel, m, "-1");
 			}
 			Close(cc.settingPanel);
-			cc.itemShopPanel = Add<ItemShopPanel>(Obj("ItemShopPanel", c, active: false), p => p.contentPrefab = ShopRow("ItemShopContent"));
-			cc.rareShopPanel = Add<RareShopPanel>(Obj("RareShopPanel", c, active: false), p => p.contentPrefab = ShopRow("RareShopContent"));
+			cc.itemShopPanel = Add<ItemShopPanel>(Obj("ItemShopPanel", c, active: false), p => p.contentPrefab = Row<ItemShopContent>("ItemShopContent", "PressBuy", r => r.itemButton));
+			cc.rareShopPanel = Add<RareShopPanel>(Obj("RareShopPanel", c, active: false), p => p.contentPrefab = Row<ItemShopContent>("RareShopContent", "PressBuy", r => r.itemButton));
 			Close(cc.itemShopPanel);
 			Close(cc.rareShopPanel);
 			cc.shopPanel = Add<ShopPanel>(Obj("ShopPanel", c, active: false), p => p.packList = new[] { 5, 30, 100 });
 			for (int i = 0; i < 3; i++) Wire(Obj("Pack" + i, cc.shopPanel.transform), cc.shopPanel, "Buy", i + string.Empty);
 			Close(cc.shopPanel);
 			cc.soubiShopPanel = Add<SoubiShopPanel>(Obj("SoubiShopPanel", c, active: false), p => {
-				p.shopContentPrefab = Row<SoubiShopContent>("SoubiShopContent");
-				p.kyokaContentPrefab = Row<SoubiKyokaContent>("SoubiKyokaContent");
+				p.shopContentPrefab = Row<SoubiShopContent>("SoubiShopContent", "BuySoubi", r => r.buyButton);
+				p.kyokaContentPrefab = Row<SoubiKyokaContent>("SoubiKyokaContent", "KyokaSoubi", r => r.buyButton);
 			});
-			var shopRow = cc.soubiShopPanel.shopContentPrefab.GetComponent<SoubiShopContent>();
-			Wire(shopRow.buyButton.gameObject, shopRow, "BuySoubi");
-			var kyokaRow = cc.soubiShopPanel.kyokaContentPrefab.GetComponent<SoubiKyokaContent>();
-			Wire(kyokaRow.buyButton.gameObject, kyokaRow, "KyokaSoubi");
 			Close(cc.soubiShopPanel);
 			cc.dougaPanel = Add<DougaPanel>(Obj("DougaPanel", c, active: false), p => Add<Text>(Obj("msgText", p.transform)).text = "動画を見て<color=red>赤の秘石</color>を1個もらいますか？");
 			Wire(cc.dougaPanel.yesButton.gameObject, cc.dougaPanel, "DougaStart");
@@ -308,14 +303,6 @@ public static class Scenes
 			Wire(Obj("homeButton", d.buttonParent.transform), d, "TranditionHome");
 			Wire(Obj("kakinButton", d.buttonParent.transform), d, "OpenKakinPanel");
 		});
-	}
-
-	/// <summary>A shop's row: an item row whose button buys its item.</summary>
-	static GameObject ShopRow(string name)
-	{
-		var g = Row<ItemShopContent>(name);
-		Wire(g.GetComponent<ItemShopContent>().itemButton.gameObject, g.GetComponent<ItemShopContent>(), "PressBuy");
-		return g;
 	}
 
 	static GameObject Drop(string name, bool red, int amount)
