@@ -86,12 +86,12 @@ public class FriendTextBox : MonoBehaviour
 
 			// Lines advance until the last one, which also shows the buttons and the cost.
 			// Example: with 3 lines count is 1 after Init; presses show line 2, then line 3 with
-			// the buttons.
+			// the buttons. A one-line talk showed its line at Init, so its first press brings only the buttons.
 			if (count + 1 < textSet.talkList.Length) {
 					ShowTalkText();
 			}
-			else if (count + 1 == textSet.talkList.Length) {
-					ShowTalkText();
+			else if (count + 1 == textSet.talkList.Length || count == 1 && textSet.talkList.Length == 1) {
+					if (count < textSet.talkList.Length) ShowTalkText(); else count++;
 					yesButton.gameObject.SetActive(true);
 					noButton.gameObject.SetActive(true);
 

@@ -401,9 +401,8 @@ public class Hero : MonoBehaviour {
 	}
 
 	public void AddMoney(int addAmount){
-		// These are assignments, not additions, so earlier balances are replaced.
-		SaveData.Instance.moneyData.gold =  addAmount * 100;
-		SaveData.Instance.moneyData.redCrystal =  addAmount;
+		SaveData.Instance.moneyData.gold +=  addAmount * 100;
+		SaveData.Instance.moneyData.redCrystal +=  addAmount;
 		SaveData.Instance.Save ();
 	}
 

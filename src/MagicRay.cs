@@ -67,14 +67,15 @@ public class MagicRay : MonoBehaviour
             {
                 try
                 {
-                    // GetComponent returns null rather than throwing when no Enemy is present. In
-                    // that case the catch is never reached, and later uses of hitEnemy fail.
                     hitEnemy = hit.collider.gameObject.GetComponent<Enemy>();
                 }
                 catch (System.NullReferenceException)
                 {
                     return;
                 }
+                // GetComponent returns null rather than throwing when no Enemy is present, so a hit
+                // on anything else leaves the magic aimed.
+                if (hitEnemy == null) return;
 
                 isRayReady = false;
                 isPressingButton = false;

@@ -43,8 +43,10 @@ public class CompanionTests
 		Game.Run("wait 1", PRESS);
 		Assert.False(Box.gameObject.activeSelf);
 
+		// A one-line talk brings the buttons at the first press, under its line.
+		Object.FindObjectsOfType<FriendNPC>().Single(n => n.name == "GolemNPC").friendTextSet.talkList = new[] { "ゴゴゴ……" };
 		Game.Run("tap 6 -3", "wait 3", PRESS, PRESS);
-		Assert.Equal("x 10", Box.valueText.text);
+		Assert.Equal(("x 10", "ゴゴゴ……"), (Box.valueText.text, Box.talkText.text));
 		Assert.False(Box.yesButton.interactable);
 		Game.Run("call FriendTextBox.PressNoButton");
 		Assert.Equal("そっか……また来てね。", Box.talkText.text);

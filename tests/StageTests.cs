@@ -186,7 +186,11 @@ public class StageTests
 		Game.Run("call MagicRay.PressMagicButton", "call MagicRay.PressMagicButton", "wait 0.5", "tap 0 -1", "wait 1");
 		Assert.True(H.transform.position.y < -0.5f);
 		Assert.False(CommonCanvas.isSomeThingPanelOpen);
-		string o = Game.Run("call MagicRay.PressMagicButton", "tap 10 0", "wait 0.3", "show");
+		// A tap on something of the enemies' layer that is no enemy leaves the magic aimed.
+		var rock = new GameObject("Rock") { layer = Scenes.ENEMY_LAYER };
+		rock.transform.position = new Vector3(-5, 3, 0);
+		rock.AddComponent<Collider2D>();
+		string o = Game.Run("call MagicRay.PressMagicButton", "tap -5 3", "wait 0.1", "tap 10 0", "wait 0.3", "show");
 		Assert.DoesNotContain("DamageText", o);
 		Has(o, "magicText: 99");
 		o = Game.Run("wait 5", "show");
