@@ -56,7 +56,7 @@ public class CommonCanvas : MonoBehaviour
 			// Reading the first friend entry checks whether the list was filled. A null entry
 			// makes every slot be replaced with fresh FriendData, then saved.
 			try {
-				var canGetMapBossNumber = SavableSingleton<SaveData>.Instance.friendDataList[0].getBoolInt;
+				var firstFriendGetBoolInt = SavableSingleton<SaveData>.Instance.friendDataList[0].getBoolInt;
 			}
 			catch(System.NullReferenceException) {
 				for(int i = 0; i < SavableSingleton<SaveData>.Instance.friendDataList.Length; i++) {

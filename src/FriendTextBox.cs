@@ -38,7 +38,7 @@ public class FriendTextBox : MonoBehaviour
 		/// <summary>
 		/// Resets the box and shows the first line, which leaves count pointing at the next line.
 		/// </summary>
-		public void Init(FriendTextSet frined, GameObject friendNPC) {
+		public void Init(FriendTextSet friendTextSet, GameObject friendNPC) {
 				CommonCanvas.isSomeThingPanelOpen = true;
 			friendObject = friendNPC;
 				isEnd = false;
@@ -49,7 +49,7 @@ public class FriendTextBox : MonoBehaviour
 				noButton.gameObject.SetActive(false);
 				kakkoText.SetActive(true);
 
-			textSet = frined;
+			textSet = friendTextSet;
 			
 			gameObject.SetActive(true);
 

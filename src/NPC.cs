@@ -22,7 +22,7 @@ public class NPC : MonoBehaviour {
 	[Multiline]
 	public string[] talkList;
 
-	int[] intList = new int[]{ 1, 0, 1, 2 };
+	int[] walkFrameList = new int[]{ 1, 0, 1, 2 };
 
 	bool isHitedHero;
 	bool isTalking;
@@ -96,7 +96,7 @@ public class NPC : MonoBehaviour {
 	public void Changer(){
 		// Walk cycle frames 1,0,1,2 are offset by the facing row; the sheet needs at least 12
 		// sprites.
-		sp.sprite = charaImageList [intList [spriteNum] + stateNumber];
+		sp.sprite = charaImageList [walkFrameList [spriteNum] + stateNumber];
 		if (spriteNum < 3) {
 			spriteNum++;
 		} else {

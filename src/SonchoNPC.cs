@@ -44,16 +44,16 @@ public class SonchoNPC : NPC {
 	}
 
 	public override void HitedHero(){
-		int getInt = SaveData.Instance.eventRank;
+		int nowEventRank = SaveData.Instance.eventRank;
 		// New lines appear only once eventRank has caught up with mapRank; each talk then advances
 		// mapRank by one.
-		if (getInt == SaveData.Instance.mapRank) {
+		if (nowEventRank == SaveData.Instance.mapRank) {
 			// At rank 3 the review prompt takes priority once, and mapRank does not advance that
 			// time.
-			if (SaveData.Instance.openReviewBoolInt == 0 && getInt == 3) {
+			if (SaveData.Instance.openReviewBoolInt == 0 && nowEventRank == 3) {
 				CommonCanvas.s_commonCanvas.OpenReviewPanel ();
 			} else {
-				CommonCanvas.s_commonCanvas.textBox.GetText ((string[])talkArrayList [getInt]);
+				CommonCanvas.s_commonCanvas.textBox.GetText ((string[])talkArrayList [nowEventRank]);
 
 				SaveData.Instance.mapRank++;
 				SaveData.Instance.Save ();

@@ -25,7 +25,7 @@ public class TouchPoint : MonoBehaviour {
 
 	float speed = 6f;
 
-	int[] intList = new int[]{ 1, 0, 1, 2 };
+	int[] walkFrameList = new int[]{ 1, 0, 1, 2 };
 
 	void Awake(){
 		charaImageList = Resources.LoadAll<Sprite> ("Hero/hero");
@@ -142,7 +142,7 @@ public class TouchPoint : MonoBehaviour {
 	}
 
 	public void Changer(){
-		sp.sprite = charaImageList [intList [spriteNum] + stateNumber];
+		sp.sprite = charaImageList [walkFrameList [spriteNum] + stateNumber];
 		if (spriteNum < 3) {
 			spriteNum++;
 		} else {
