@@ -179,8 +179,7 @@ public class CommonCanvas : MonoBehaviour
 				// An empty message is replaced by the default promotional post with the store link
 				// and hashtag.
 				if (msg == string.Empty) {
-						string goLink = string.Empty;
-						goLink = "https://play.google.com/store/apps/details?id=com.example.yupara";
+						string goLink = "https://play.google.com/store/apps/details?id=com.example.yupara";
 						msg = "【拡散希望】村の女の子のおじいちゃんが地下闘技場を建設中。完成にはツイートが多く必要です！ 勇者のパラドックス\n"
 						+ goLink + "\n #勇パラ";
 				}

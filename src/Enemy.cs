@@ -397,7 +397,7 @@ public class Enemy : MonoBehaviour
         }
         else{
             
-            hpBar.localScale = new Vector3((float)status.hp / (float)maxHp, 1f, 1f);
+            hpBar.localScale = new Vector3((float)status.hp / maxHp, 1f, 1f);
         }
 
     }

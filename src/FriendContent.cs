@@ -119,11 +119,11 @@ public class FriendContent : MonoBehaviour
         // nowHp of -1 means no saved damage, so the bar is shown full.
         if (friendStatus.nowHp != -1)
         {
-            bar.localScale = new Vector3((float)friendStatus.nowHp / (float)friendStatus.maxHp, 1f, 1f);
+            bar.localScale = new Vector3((float)friendStatus.nowHp / friendStatus.maxHp, 1f, 1f);
         }
         else
         {
-            bar.localScale = new Vector3(1f, 1f, 1f); ;
+            bar.localScale = new Vector3(1f, 1f, 1f);
         }
 
         // An empty imageName loads the "000" sprite from Resources/NPC.

@@ -427,7 +427,7 @@ public class Hero : MonoBehaviour {
 			// Overhealing from Heel is clamped back to maxHp here.
 			status.nowHp = status.maxHp;
 		} else {
-			heroHpBar.localScale = new Vector3 ((float)(status.nowHp) / (float)(status.maxHp),1,1);
+			heroHpBar.localScale = new Vector3 ((float)status.nowHp / status.maxHp,1,1);
 			heroHpText.text = status.nowHp + "/" + status.maxHp;
 		}
 	}

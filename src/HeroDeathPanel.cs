@@ -34,11 +34,10 @@ public class HeroDeathPanel : MonoBehaviour
 				isOpenHeroDeathPanel = true;
 
 				nowGold = SavableSingleton<SaveData>.Instance.moneyData.gold;
-				var half = SavableSingleton<SaveData>.Instance.moneyData.gold / 2;
-				SavableSingleton<SaveData>.Instance.moneyData.gold = half;
+				SavableSingleton<SaveData>.Instance.moneyData.gold /= 2;
 				SavableSingleton<SaveData>.Instance.Save();
 
-			buttonParent.gameObject.SetActive(false);
+			buttonParent.SetActive(false);
 			SoundManager.Instance.volume.BGM = 0.3f;
 			StartCol();
 		}
@@ -54,7 +53,7 @@ public class HeroDeathPanel : MonoBehaviour
 			SoundManager.Instance.PlaySE(10);
 			yield return new WaitForSeconds(4.0f);
 
-			buttonParent.gameObject.SetActive(true);
+			buttonParent.SetActive(true);
 		}
 
 		IEnumerator WaitClose() {

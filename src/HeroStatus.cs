@@ -72,7 +72,7 @@ public class HeroStatus
         // A larger speed total gives a shorter interval: spNum 1 gives 1.2, 10 gives about 0.53,
         // and from about 41 on the floor of 0.13 applies. spNum must be above zero, since Log10 of
         // zero or less gives infinity or NaN.
-        float interval = 1.2f - Mathf.Log10((float)spNum) / 1.5f;
+        float interval = 1.2f - Mathf.Log10(spNum) / 1.5f;
         if (interval < 0.13f)
         {
             interval = 0.13f;

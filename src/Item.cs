@@ -34,10 +34,6 @@ public class Item : MonoBehaviour
     {
         s_item = this;
 
-        // Counts save slots rebuilt below; nothing reads it afterwards.
-        int isBool = 0;
-
-
         //ずれ修正
         for (int i = 0; i < itemList.Length; i++)
         {
@@ -49,9 +45,6 @@ public class Item : MonoBehaviour
             }
             catch (NullReferenceException)
             {
-
-                isBool++;
-
                 SavableSingleton<SaveData>.Instance.itemSaveDataList[i] = new ItemSaveData();
 
             }

@@ -16,7 +16,6 @@ public class MbaasManager
     //GETリクエスト
     public static void GetHeroDataList()
     {
-        List<TourokuHeroData> ret = new List<TourokuHeroData>();
         NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("HeroData");
         // Primary sort is by rebirth count, and level only breaks ties between equal counts.
         query.OrderByDescending("TenseiCount");
@@ -37,7 +36,6 @@ public class MbaasManager
             {
                 // The list is replaced rather than cleared, so a caller still holding the old
                 // reference keeps the old ranking.
-                dataList = null;
                 dataList = new List<TourokuHeroData>();
                 //検索成功時の処理
                 foreach (NCMBObject obj in objList)
@@ -112,12 +110,10 @@ public class MbaasManager
     }
 
     /// <summary>
-    /// Returns the input unchanged; max is never applied.
+    /// Returns the input unchanged.
     /// </summary>
     private static TourokuHeroData DataCheck(TourokuHeroData d)
     {
-        int max = 999999999;
-
         return d;
     }
 }

@@ -33,8 +33,6 @@ public class SoubiContentButton : MonoBehaviour
         soubiImage.sprite = st.soubiImage;
         soubiName.text = st.soubiName;
 
-        // This line is overwritten by the branch below, which hides the text at +0.
-        plusAmountText.text = "+"+ st.plusAmount;
         if (st.plusAmount != 0)
         {
             plusAmountText.text = "+" + st.plusAmount;
