@@ -21,13 +21,8 @@ public class ItemShopPanel : ItemPanel
 	/// 行（ItemShopContent）の購入。index は Item.s_item.itemList の番号。
 	/// </summary>
 	public void Buy(int index) {
-		int price = Price(Item.s_item.itemList[index].itemStatus);
-		if (price > Wallet()) {
-			SoundManager.Instance.PlaySE(14);	// 足りない
-			return;
-		}
 		SoundManager.Instance.PlaySE(2);
-		Wallet() -= price;
+		Wallet() -= Price(Item.s_item.itemList[index].itemStatus);
 		SavableSingleton<SaveData>.Instance.itemSaveDataList[index].haveAmount++;
 		SavableSingleton<SaveData>.Instance.Save();
 		Header.s_header.SetMoneyText();

@@ -22,7 +22,7 @@ public class TextBox : MonoBehaviour
 
 	public void ShowRandomText(string[] talkList) {
 		// 一行だけランダムに選ぶ
-		Open(talkList.Length == 0 ? talkList : new string[] { talkList[Random.Range(0, talkList.Length)] }, true);
+		Open(new string[] { talkList[Random.Range(0, talkList.Length)] }, true);
 	}
 
 	/// <summary>
